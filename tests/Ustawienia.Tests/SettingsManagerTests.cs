@@ -51,12 +51,12 @@ namespace Ustawienia.Tests
         public void SaveToXmlWritesOrderedSettingsThatLoadBackIntoEqualMembers()
         {
             var path = tempFile();
-            var saved = new SettingsManager<Próbka>(new Próbka { Napis = "Ala", Liczba = 7, Data = new DateTime(1972, 6, 23, 14, 5, 9) }, polska);
+            var saved = new SettingsManager<Próbka>(new Próbka { Napis = "Ala", Liczba = 1, Data = new DateTime(1972, 6, 23, 14, 5, 9) }, polska);
             saved.SaveToXml(path);
             var root = XDocument.Load(path).Root;
             Assert.Equal("Settings", root.Name.LocalName);
             Assert.Equal(new[] { "Data", "Liczba", "Napis" }, root.Elements("Setting").Select(e => e.Attribute("Name").Value));
-            Assert.Equal("7", root.Elements("Setting").Single(e => e.Attribute("Name").Value == "Liczba").Value);
+            Assert.Equal("1", root.Elements("Setting").Single(e => e.Attribute("Name").Value == "Liczba").Value);
             Assert.Equal(saved.Values, SettingsManager<Próbka>.LoadFromXml(path, polska).Values);
         }
 
