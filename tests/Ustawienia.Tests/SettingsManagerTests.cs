@@ -67,7 +67,7 @@ namespace Ustawienia.Tests
             var expected = new Dictionary<string, string> { ["Napis"] = "", ["Liczba"] = "5", ["Data"] = DateTime.MinValue.ToString(CultureInfo.InvariantCulture) };
             Assert.Equal(expected, SettingsManager<Próbka>.LoadFromXml(path).Values);
 
-            var missing = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            var missing = tempFile();
             var error = Assert.Throws<Exception>(() => SettingsManager<Próbka>.LoadFromXml(missing));
             Assert.Equal("Plik " + missing + " nie istnieje", error.Message);
 
