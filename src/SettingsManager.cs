@@ -120,8 +120,8 @@ namespace Ustawienia
             return values;
         }
         /// <summary>
-        /// Members missing from the file get default(T): zero or DateTime.MinValue for value types,
-        /// null for references. Text that cannot be parsed makes ChangeType throw.
+        /// Members missing from the file get their own type's default: zero or DateTime.MinValue for
+        /// value types, null for references. Text that cannot be parsed makes ChangeType throw.
         /// </summary>
         private static T buildObjectFromValues(Dictionary<string, string> values, IFormatProvider formatProvider)
         {
